@@ -1,0 +1,12 @@
+using System;
+using System.Web.UI;
+
+namespace SimWebLinkWeb.Account
+{
+    public class ChangePasswordSuccess : System.Web.UI.Page
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+        }
+    }
+}

@@ -1,0 +1,142 @@
+namespace SimWebLinkWeb.ServiceReference1 {
+    [System.ServiceModel.ServiceContractAttribute(ConfigurationName="ServiceReference1.ISimWebLinkCore")]
+    public interface ISimWebLinkCore {
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/ISimWebLinkCore/StartMeasure", ReplyAction="http://tempuri.org/ISimWebLinkCore/StartMeasureResponse")]
+        bool StartMeasure(string xml);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/ISimWebLinkCore/Echo", ReplyAction="http://tempuri.org/ISimWebLinkCore/EchoResponse")]
+        string Echo(string echo1);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/ISimWebLinkCore/AddClient", ReplyAction="http://tempuri.org/ISimWebLinkCore/AddClientResponse")]
+        bool AddClient(string ipAddress, int port, string clientUID);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/ISimWebLinkCore/DeleteClient", ReplyAction="http://tempuri.org/ISimWebLinkCore/DeleteClientResponse")]
+        void DeleteClient(string clientUID);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/ISimWebLinkCore/GetClientCount", ReplyAction="http://tempuri.org/ISimWebLinkCore/GetClientCountResponse")]
+        int GetClientCount();
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/ISimWebLinkCore/GetData", ReplyAction="http://tempuri.org/ISimWebLinkCore/GetDataResponse")]
+        string GetData(string clientUID);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/ISimWebLinkCore/SetData", ReplyAction="http://tempuri.org/ISimWebLinkCore/SetDataResponse")]
+        bool SetData(string clientUID, string data);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/ISimWebLinkCore/GetConfiguration", ReplyAction="http://tempuri.org/ISimWebLinkCore/GetConfigurationResponse")]
+        string GetConfiguration(string clientUID);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/ISimWebLinkCore/SetConfiguration", ReplyAction="http://tempuri.org/ISimWebLinkCore/SetConfigurationResponse")]
+        void SetConfiguration(string clientUID, string configuration);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/ISimWebLinkCore/GetClientList", ReplyAction="http://tempuri.org/ISimWebLinkCore/GetClientListResponse")]
+        string[] GetClientList();
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/ISimWebLinkCore/GetIdentifier", ReplyAction="http://tempuri.org/ISimWebLinkCore/GetIdentifierResponse")]
+        string GetIdentifier(string clientUID);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/ISimWebLinkCore/GetArchiveData", ReplyAction="http://tempuri.org/ISimWebLinkCore/GetArchiveDataResponse")]
+        System.Data.DataTable GetArchiveData();
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/ISimWebLinkCore/GetServerName", ReplyAction="http://tempuri.org/ISimWebLinkCore/GetServerNameResponse")]
+        string GetServerName();
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/ISimWebLinkCore/SetServerName", ReplyAction="http://tempuri.org/ISimWebLinkCore/SetServerNameResponse")]
+        void SetServerName(string serverName);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/ISimWebLinkCore/AddToQueue", ReplyAction="http://tempuri.org/ISimWebLinkCore/AddToQueueResponse")]
+        void AddToQueue(string clientUID, string xml);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/ISimWebLinkCore/GetCommand", ReplyAction="http://tempuri.org/ISimWebLinkCore/GetCommandResponse")]
+        string GetCommand(string clientUID);
+    }
+}
+
+namespace SimWebLinkWeb.ServiceReference1 {
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    public class SimWebLinkCoreClient : System.ServiceModel.ClientBase<SimWebLinkWeb.ServiceReference1.ISimWebLinkCore>, SimWebLinkWeb.ServiceReference1.ISimWebLinkCore {
+        public SimWebLinkCoreClient() {
+        }
+        
+        public SimWebLinkCoreClient(string endpointConfigurationName) : 
+                base(endpointConfigurationName) {
+        }
+        
+        public SimWebLinkCoreClient(string endpointConfigurationName, string remoteAddress) : 
+                base(endpointConfigurationName, remoteAddress) {
+        }
+        
+        public SimWebLinkCoreClient(string endpointConfigurationName, System.ServiceModel.EndpointAddress remoteAddress) : 
+                base(endpointConfigurationName, remoteAddress) {
+        }
+        
+        public SimWebLinkCoreClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
+                base(binding, remoteAddress) {
+        }
+        
+        public bool StartMeasure(string xml) {
+            return base.Channel.StartMeasure(xml);
+        }
+        
+        public string Echo(string echo1) {
+            return base.Channel.Echo(echo1);
+        }
+        
+        public bool AddClient(string ipAddress, int port, string clientUID) {
+            return base.Channel.AddClient(ipAddress, port, clientUID);
+        }
+        
+        public void DeleteClient(string clientUID) {
+            base.Channel.DeleteClient(clientUID);
+        }
+        
+        public int GetClientCount() {
+            return base.Channel.GetClientCount();
+        }
+        
+        public string GetData(string clientUID) {
+            return base.Channel.GetData(clientUID);
+        }
+        
+        public bool SetData(string clientUID, string data) {
+            return base.Channel.SetData(clientUID, data);
+        }
+        
+        public string GetConfiguration(string clientUID) {
+            return base.Channel.GetConfiguration(clientUID);
+        }
+        
+        public void SetConfiguration(string clientUID, string configuration) {
+            base.Channel.SetConfiguration(clientUID, configuration);
+        }
+        
+        public string[] GetClientList() {
+            return base.Channel.GetClientList();
+        }
+        
+        public string GetIdentifier(string clientUID) {
+            return base.Channel.GetIdentifier(clientUID);
+        }
+        
+        public System.Data.DataTable GetArchiveData() {
+            return base.Channel.GetArchiveData();
+        }
+        
+        public string GetServerName() {
+            return base.Channel.GetServerName();
+        }
+        
+        public void SetServerName(string serverName) {
+            base.Channel.SetServerName(serverName);
+        }
+        
+        public void AddToQueue(string clientUID, string xml) {
+            base.Channel.AddToQueue(clientUID, xml);
+        }
+        
+        public string GetCommand(string clientUID) {
+            return base.Channel.GetCommand(clientUID);
+        }
+    }
+}
