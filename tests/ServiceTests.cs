@@ -1,4 +1,7 @@
 using System;
+using System.Data;
+using System.Data.SqlClient;
+using System.ServiceModel;
 using SimWebLinkWeb.ServiceReference1;
 using Xunit;
 
@@ -131,6 +134,42 @@ namespace SimWebLink.Tests
         public void Echo_ReturnsItsArgument()
         {
             Assert.Equal("ahoj", svc.Echo("ahoj"));
+        }
+
+        [Fact]
+        public void ArchiveData_GivesTheRowsOfTheArchiveTable()
+        {
+            string identifier = Uid();
+            using (SqlConnection dbConection = new SqlConnection("Persist Security Info=False;Integrated Security=SSPI;database=SimWebLink;Data Source=localhost"))
+            {
+                dbConection.Open();
+                SqlCommand command = new SqlCommand("Insert Into [dbo].[archive] ([identifier], [configuration], [data]) Values (@identifier, @configuration, @data)", dbConection);
+                command.Parameters.AddWithValue("@identifier", identifier);
+                command.Parameters.AddWithValue("@configuration", Scheme("motor"));
+                command.Parameters.AddWithValue("@data", "SimWebLink:START 1:0:0:0; 1:0:1:2.5; SimWebLink:STOP");
+                command.ExecuteNonQuery();
+            }
+
+            DataRow[] rows = svc.GetArchiveData().Select("identifier = '" + identifier + "'");
+            Assert.Single(rows);
+            Assert.Equal(Scheme("motor"), rows[0]["configuration"]);
+            Assert.Equal("SimWebLink:START 1:0:0:0; 1:0:1:2.5; SimWebLink:STOP", rows[0]["data"]);
+        }
+
+        [Fact]
+        public void ArchiveData_ServerUnreachable_FaultCarriesTheError()
+        {
+            svc.SetServerName("localhost,1");
+            try
+            {
+                FaultException e = Assert.ThrowsAny<FaultException>(() => svc.GetArchiveData());
+                Assert.StartsWith("A error occurred while trying to connect to the server.", e.Message);
+            }
+            finally
+            {
+                svc.SetServerName("localhost");
+            }
+            Assert.NotNull(svc.GetArchiveData());
         }
     }
 }
