@@ -35,6 +35,7 @@ CONF
   kadmin.local -q "addprinc -pw simweblink simweblink" >/dev/null 2>&1
   for spn in MSSQLSvc/localhost:1433 MSSQLSvc/localhost; do kadmin.local -q "addprinc -randkey $spn" >/dev/null 2>&1; done
 fi
-pgrep -f "krb5kdc -P $dir" >/dev/null || krb5kdc -P $dir/krb5kdc.pid
+pkill -f "krb5kdc -P .*/obj/kerberos/" && sleep 1
+krb5kdc -P $dir/krb5kdc.pid
 echo simweblink | kinit simweblink >/dev/null
 echo "Kerberos ticket for simweblink@SIMWEBLINK.LOCAL in $KRB5CCNAME"
