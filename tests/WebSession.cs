@@ -20,7 +20,7 @@ namespace SimWebLink.Tests
             return Response.Content.ReadAsStringAsync().Result;
         }
 
-        // values: pairs of a field's name (the end of its form name) and its new value
+        // values: pairs of a field's name (its form name or the end of it) and its new value
         public string Post(string page, string html, string button, params string[] values)
         {
             Dictionary<string, string> form = new Dictionary<string, string>();
@@ -33,7 +33,7 @@ namespace SimWebLink.Tests
                     form[name] = WebUtility.HtmlDecode(Attribute(m.Value, "value"));
             }
             for (int i = 0; i < values.Length; i += 2)
-                form[names.First(n => n.EndsWith("$" + values[i]))] = values[i + 1];
+                form[names.First(n => n == values[i] || n.EndsWith("$" + values[i]))] = values[i + 1];
             Response = http.PostAsync(Url + page, new FormUrlEncodedContent(form)).Result;
             return Response.Content.ReadAsStringAsync().Result;
         }

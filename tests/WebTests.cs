@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using SimWebLinkWeb.ServiceReference1;
 using Xunit;
 
@@ -12,9 +13,28 @@ namespace SimWebLink.Tests
         private WebSession web = new WebSession();
         private string uid = Guid.NewGuid().ToString();
 
+        private const string Data = "SimWebLink:START 1:0:0:0; 1:0:1:2.5; 1:1:0:1; 1:1:1:3; SimWebLink:STOP";
+        private const string SecondSeries = "<b>Serie2</b> <span>0;1</span> <span>1;3</span>";
+
         public WebTests(ServiceFixture fixture)
         {
             svc = fixture.NewClient();
+        }
+
+        // archives the client's data as a user does, through Measure.aspx and its button
+        private string ArchiveThroughMeasure()
+        {
+            svc.AddClient("10.1.2.3", 4000, uid);
+            svc.SetData(uid, Data);
+            string page = "Measure.aspx?uid=" + uid;
+            return web.Post(page, web.Get(page), "Button1");
+        }
+
+        // the archive grid and the position of the client's row in it
+        private Match ArchiveRow(out string html)
+        {
+            html = web.Get("Archive.aspx");
+            return Regex.Match(html, "Select\\$(\\d+)&#39;\\)\">Select</a></td><td>(\\d+)</td><td>" + uid + "</td>");
         }
 
         [Fact]
@@ -76,6 +96,60 @@ namespace SimWebLink.Tests
             html = new WebSession().Get("Account/Login.aspx");
             other.Post("Account/Login.aspx", html, "LoginButton", "UserName", user, "Password", "heslo22");
             Assert.Equal("/Default.aspx", other.Location);
+        }
+
+        [Fact]
+        public void Measure_ChartsTheDataAndArchivesIt()
+        {
+            svc.AddClient("10.1.2.3", 4000, uid);
+            svc.SetData(uid, Data);
+            Assert.Contains(SecondSeries, web.Get("Measure.aspx?uid=" + uid));
+
+            ArchiveThroughMeasure();
+            Assert.Equal("/Measure.aspx?uid=" + uid, web.Location);
+            Assert.Equal(Data, svc.GetArchiveData().Select("identifier = '" + uid + "'")[0]["data"]);
+            svc.DeleteClient(uid);
+        }
+
+        [Fact]
+        public void Archive_SelectOpensTheGraphOfThatRow()
+        {
+            ArchiveThroughMeasure();
+            string html;
+            Match row = ArchiveRow(out html);
+            web.Post("Archive.aspx", html, null, "__EVENTTARGET", "ctl00$MainContent$GridView1", "__EVENTARGUMENT", "Select$" + row.Groups[1].Value);
+            Assert.Equal("/Graph.aspx?uid=" + row.Groups[2].Value, web.Location);
+            Assert.Contains(SecondSeries, web.Get(web.Location.Substring(1)));
+            svc.DeleteClient(uid);
+        }
+
+        [Fact]
+        public void Archive_DeleteRemovesThatRow()
+        {
+            ArchiveThroughMeasure();
+            string html;
+            Match row = ArchiveRow(out html);
+            web.Post("Archive.aspx", html, null, "__EVENTTARGET", "ctl00$MainContent$GridView1", "__EVENTARGUMENT", "Delete$" + row.Groups[1].Value);
+            Assert.Equal("/Archive.aspx", web.Location);
+            Assert.Empty(svc.GetArchiveData().Select("identifier = '" + uid + "'"));
+            Assert.False(ArchiveRow(out html).Success);
+            svc.DeleteClient(uid);
+        }
+
+        [Fact]
+        public void ArchivePages_SqlServerUnreachable_ShowTheErrorLabel()
+        {
+            svc.SetServerName("localhost,1");
+            try
+            {
+                Assert.Contains("Chyba připojení k SQL serveru", web.Get("Archive.aspx"));
+                Assert.Contains("Chyba připojení k SQL serveru", ArchiveThroughMeasure());
+            }
+            finally
+            {
+                svc.SetServerName("localhost");
+                svc.DeleteClient(uid);
+            }
         }
     }
 }
