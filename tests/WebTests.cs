@@ -101,12 +101,9 @@ namespace SimWebLink.Tests
         [Fact]
         public void Measure_ChartsTheDataAndArchivesIt()
         {
-            svc.AddClient("10.1.2.3", 4000, uid);
-            svc.SetData(uid, Data);
-            Assert.Contains(SecondSeries, web.Get("Measure.aspx?uid=" + uid));
-
             ArchiveThroughMeasure();
             Assert.Equal("/Measure.aspx?uid=" + uid, web.Location);
+            Assert.Contains(SecondSeries, web.Get(web.Location.Substring(1)));
             Assert.Equal(Data, svc.GetArchiveData().Select("identifier = '" + uid + "'")[0]["data"]);
             svc.DeleteClient(uid);
         }
