@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using System.Text.RegularExpressions;
 using SimWebLinkWeb.ServiceReference1;
 using Xunit;
@@ -41,10 +42,13 @@ namespace SimWebLink.Tests
         public void Default_ListsClientsLinkedToParameters()
         {
             svc.AddClient("10.1.2.3", 4000, uid);
+            svc.AddClient("R&D", 4001, uid + "&2");
             string html = web.Get("");
             Assert.Contains(string.Format("<a href='Parameters.aspx?uid={0}'>10.1.2.3:4000</a>", uid), html);
+            Assert.Contains(string.Format("<a href='Parameters.aspx?uid={0}%262'>R&amp;D:4001</a>", uid), html);
             Assert.Contains("Počet připojených klientů: " + svc.GetClientCount(), html);
             svc.DeleteClient(uid);
+            svc.DeleteClient(uid + "&2");
         }
 
         [Fact]
@@ -53,18 +57,21 @@ namespace SimWebLink.Tests
             svc.AddClient("10.1.2.3", 4000, uid);
             svc.SetConfiguration(uid, "<?xml version=\"1.0\"?><SimWeblinkWeb><Simulink id=\"motor\">" +
                 "<block><name>Zesílení</name><variable>K</variable><value>2.5</value></block>" +
-                "<block><name>Zátěž</name><variable>M</variable><value>1</value></block></Simulink></SimWeblinkWeb>");
+                "<block><name>Zátěž &amp; odpor</name><variable>M</variable><value>1</value></block></Simulink></SimWeblinkWeb>");
             string page = "Parameters.aspx?uid=" + uid;
             string html = web.Get(page);
-            Assert.Contains("Zesílení", html);
+            Assert.Contains("Zesílení", WebUtility.HtmlDecode(html));
+            Assert.Contains("&amp; odpor", html);
             Assert.Matches("name=\"[^\"]*\\$K\"[^>]*value=\"2.5\"|value=\"2.5\" name=\"[^\"]*\\$K\"", html);
             Assert.Contains("$M\"", html);
 
-            web.Post(page, html, "Button1", "K", "7");
+            web.Post(page, html, "Button1", "K", "7", "M", "1<2");
             Assert.Equal("/Measure.aspx?uid=" + uid, web.Location);
             string command = svc.GetCommand(uid);
             Assert.Matches("<variable>K</variable>\\s*<value>7</value>", command);
             Assert.Contains("<variable>SimulationCommand</variable><value>START</value>", command);
+            Assert.Contains("<name>Zátěž &amp; odpor</name>", command);
+            Assert.Contains("<value>1&lt;2</value>", command);
 
             web.Post(page, html, "Button2");
             Assert.Contains("<variable>SimulationCommand</variable><value>STOP</value>", svc.GetCommand(uid));

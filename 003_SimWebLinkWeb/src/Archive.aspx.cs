@@ -20,9 +20,11 @@ namespace SimWebLinkWeb
             try
             {
                 dbServerName = svc.GetServerName();
+                svc.Close();
             }
             catch (Exception)
             {
+                svc.Abort();
                 ph1.Controls.Add(PageComponents.GetLabel("label1", "Chybné jméno SQL serveru (není dostupná WCF služba)", 800));
                 return;
             }
@@ -77,9 +79,11 @@ namespace SimWebLinkWeb
             try
             {
                 dbServerName = svc.GetServerName();
+                svc.Close();
             }
             catch (Exception)
             {
+                svc.Abort();
                 ph1.Controls.Add(PageComponents.GetLabel("label1", "Chybné jméno SQL serveru (není dostupná WCF služba)", 800));
                 return;
             }

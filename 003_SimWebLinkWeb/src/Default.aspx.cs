@@ -1,4 +1,5 @@
 using System;
+using System.Web;
 using System.Data.SqlClient;
 using System.Collections.Generic;
 using System.Web.UI;
@@ -21,6 +22,12 @@ namespace SimWebLinkWeb
             catch (Exception)
             {
             };
+        }
+
+        protected void Page_Unload(object sender, EventArgs e)
+        {
+            if (svc != null)
+                svc.Abort();
         }
 
         protected int GetClientCount()
@@ -65,7 +72,7 @@ namespace SimWebLinkWeb
                     backgroundColor = !backgroundColor;
                     
                     p.Controls.Add(PageComponents.GetLabel("label1", "", 10));
-                    p.Controls.Add(PageComponents.GetLabel("label2", string.Format("<a href='Parameters.aspx?uid={0}'>{1}</a>", s, svc.GetIdentifier(s)), 900));
+                    p.Controls.Add(PageComponents.GetLabel("label2", string.Format("<a href='Parameters.aspx?uid={0}'>{1}</a>", HttpUtility.HtmlAttributeEncode(HttpUtility.UrlEncode(s)), HttpUtility.HtmlEncode(svc.GetIdentifier(s))), 900));
                     p.Controls.Add(new LiteralControl("<br>"));	
                 }
             }

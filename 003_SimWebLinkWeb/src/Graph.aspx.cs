@@ -24,9 +24,11 @@ namespace SimWebLinkWeb
             try
             {
                 dbServerName = svc.GetServerName();
+                svc.Close();
             }
             catch (Exception)
             {
+                svc.Abort();
                 this.Controls.Add(PageComponents.GetLabel("label1", "Chybné jméno SQL serveru (není dostupná WCF služba)", 800));
                 return;
             }
@@ -55,6 +57,12 @@ namespace SimWebLinkWeb
             catch (Exception)
             {
                 this.Controls.Add(PageComponents.GetLabel("label1", "Chyba připojení k SQL serveru (chybné jméno serveru, neexistující databáze)", 800));
+                return;
+            }
+
+            if (myDataTable.Rows.Count == 0)
+            {
+                this.Controls.Add(PageComponents.GetLabel("label1", "Měření v archivu nebylo nalezeno", 800));
                 return;
             }
 

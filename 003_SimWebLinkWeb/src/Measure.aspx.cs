@@ -29,9 +29,11 @@ namespace SimWebLinkWeb
             try
             {
                 data = svc.GetData(uid);
+                svc.Close();
             }
             catch (Exception)
             {
+                svc.Abort();
                 return;
             }
 
@@ -63,6 +65,7 @@ namespace SimWebLinkWeb
             }
             catch (Exception)
             {
+                svc.Abort();
                 this.Controls.Add(PageComponents.GetLabel("label1", "Chybné jméno SQL serveru (není dostupná WCF služba)", 800));
                 return;
             }
@@ -75,6 +78,7 @@ namespace SimWebLinkWeb
             myDataAdapter.UpdateCommand.Parameters.AddWithValue("@identifier", uid ?? "");
             myDataAdapter.UpdateCommand.Parameters.AddWithValue("@data", svc.GetData(uid) ?? "");
             myDataAdapter.UpdateCommand.Parameters.AddWithValue("@configuration", svc.GetConfiguration(uid) ?? "");
+            svc.Close();
 
             try
             {

@@ -1,5 +1,7 @@
 using System;
 using System.Xml;
+using System.Web;
+using System.Security;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Collections.Generic;
@@ -61,7 +63,7 @@ namespace SimWebLinkWeb
                 backgroundColor = !backgroundColor;
 
                 p.Controls.Add(PageComponents.GetLabel(string.Format("label{0}_1", k), "", 10));
-                p.Controls.Add(PageComponents.GetLabel(string.Format("label{0}_2", k), par_name, 800));
+                p.Controls.Add(PageComponents.GetLabel(string.Format("label{0}_2", k), HttpUtility.HtmlEncode(par_name), 800));
 
                 p.Controls.Add(PageComponents.GetTextBox(par_variable, par_value));
                 k++;
@@ -74,6 +76,12 @@ namespace SimWebLinkWeb
             }
         }
 
+
+        protected void Page_Unload(object sender, EventArgs e)
+        {
+            if (svc != null)
+                svc.Abort();
+        }
 
         List<string> parNames = new List<string>();
         // názvy proměnných parametrů
@@ -90,7 +98,7 @@ namespace SimWebLinkWeb
 
         protected void Button1_Click(object sender, EventArgs e)
         {
-            string xml = "<?xml version=\"1.0\"?>\r\n<SimWeblinkWeb>\r\n<Simulink id=\"" + scheme_name + "\">\r\n";
+            string xml = "<?xml version=\"1.0\"?>\r\n<SimWeblinkWeb>\r\n<Simulink id=\"" + SecurityElement.Escape(scheme_name) + "\">\r\n";
 
             foreach (Control c1 in ph1.Controls)
             {
@@ -106,9 +114,9 @@ namespace SimWebLinkWeb
                         "\r\n" + "<variable>{1}</variable>" +
                         "\r\n" + "<value>{2}</value>" +
                         "\r\n" + "</block>" + "\r\n",
-                        FindNameFromVariable(tb.ID),
-                        tb.ID,
-                        tb.Text);
+                        SecurityElement.Escape(FindNameFromVariable(tb.ID)),
+                        SecurityElement.Escape(tb.ID),
+                        SecurityElement.Escape(tb.Text));
                         xml += censed;
                     }
                 }
@@ -130,7 +138,7 @@ namespace SimWebLinkWeb
         protected void Button2_Click(object sender, EventArgs e)
         {
             string xml = "<?xml version='1.0' encoding='UTF-8'?>\r\n<SimWeblinkWeb>\r\n" +
-                "<Simulink id=\"" + scheme_name + "\">\r\n" +
+                "<Simulink id=\"" + SecurityElement.Escape(scheme_name) + "\">\r\n" +
                 "</Simulink>\r\n<commands>\r\n<block><variable>SimulationCommand</variable><value>STOP</value></block>\r\n</commands>\r\n</SimWeblinkWeb>";
 
             svc.AddToQueue(uid, xml);
