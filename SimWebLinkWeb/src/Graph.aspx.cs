@@ -69,7 +69,6 @@ namespace SimWebLinkWeb
             DataTable measureData = DataOperate.ConvertData(myDataTable.Rows[0]["data"].ToString());
 
             Chart1.Series.Clear();
-            int graphId = 1;
             foreach (DataRow row in measureData.Rows)
             {
                 if (!(Convert.ToInt16(row["id_signal"].ToString()) <= (Chart1.Series.Count - 1)))
@@ -78,8 +77,7 @@ namespace SimWebLinkWeb
                     Chart1.Series.Add(string.Format("Serie{0}", numOfSeries));
                     Chart1.Series[string.Format("Serie{0}", numOfSeries)].ChartType = SeriesChartType.Spline;
                 }
-                Chart1.Series[(int)Convert.ToInt16(row["id_signal"].ToString())].Points.AddXY(row["X"], row["Y"]);
-                graphId++;
+                Chart1.Series[Convert.ToInt16(row["id_signal"].ToString())].Points.AddXY(row["X"], row["Y"]);
             }
             Chart1.Visible = true;
         }

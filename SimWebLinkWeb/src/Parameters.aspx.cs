@@ -30,7 +30,6 @@ namespace SimWebLinkWeb
 
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.InnerXml = configuration;
-            XmlElement root = xmlDoc.DocumentElement;
 
             XmlNode simulinkNode = xmlDoc.GetElementsByTagName("Simulink")[0];
             XmlNodeList childNodes = simulinkNode.ChildNodes;
@@ -108,7 +107,7 @@ namespace SimWebLinkWeb
                     {
                         TextBox tb = (TextBox)c;
 
-                        string censed = string.Format(
+                        xml += string.Format(
                         "<block>" +
                         "\r\n" + "<name>{0}</name>" +
                         "\r\n" + "<variable>{1}</variable>" +
@@ -117,7 +116,6 @@ namespace SimWebLinkWeb
                         SecurityElement.Escape(FindNameFromVariable(tb.ID)),
                         SecurityElement.Escape(tb.ID),
                         SecurityElement.Escape(tb.Text));
-                        xml += censed;
                     }
                 }
             }

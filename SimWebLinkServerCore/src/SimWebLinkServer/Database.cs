@@ -47,8 +47,8 @@ namespace SimWebLinkServer
         {
             string query = "Insert Into [dbo].[log] (type, description) Values (@type, @description)";
             SqlDataAdapter adapter = new SqlDataAdapter(query, SQLConnection);
-            adapter.SelectCommand.Parameters.AddWithValue("@type", (object)LogType ?? "");
-            adapter.SelectCommand.Parameters.AddWithValue("@description", (object)Description ?? "");
+            adapter.SelectCommand.Parameters.AddWithValue("@type", LogType ?? "");
+            adapter.SelectCommand.Parameters.AddWithValue("@description", Description ?? "");
             DataSet dSet = new DataSet();
             adapter.Fill(dSet);
             SqlCommand command = new SqlCommand(query, SQLConnection);
@@ -60,7 +60,7 @@ namespace SimWebLinkServer
         {
             string query = "Select Top 1 value From parameter Where identifier = @identifier";
             SqlDataAdapter myDataAdapter = new SqlDataAdapter(query, SQLConnection);
-            myDataAdapter.SelectCommand.Parameters.AddWithValue("@identifier", (object)Identifier ?? "");
+            myDataAdapter.SelectCommand.Parameters.AddWithValue("@identifier", Identifier ?? "");
             DataTable myDataTable = new DataTable();
             myDataAdapter.Fill(myDataTable);
 
