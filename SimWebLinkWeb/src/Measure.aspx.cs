@@ -116,13 +116,13 @@ namespace SimWebLinkWeb
             inputData = inputData.Replace("SimWebLink:STOP", "");
             inputData = inputData.Trim();
 
-            foreach(string byteString in inputData.Split(';'))
+            foreach(string point in inputData.Split(';'))
             {
-                if (byteString.Trim() != "")
+                if (point.Trim() != "")
                 {
-                    string[] bytes = byteString.Trim().Split(':');
-                    if (bytes.Count() > 0)
-                        myDataTable.Rows.Add(Convert.ToInt16(bytes[0]), Convert.ToInt16(bytes[1]), Convert.ToDouble(bytes[2]), Convert.ToDouble(bytes[3]));
+                    string[] values = point.Trim().Split(':');
+                    if (values.Count() > 0)
+                        myDataTable.Rows.Add(Convert.ToInt16(values[0]), Convert.ToInt16(values[1]), Convert.ToDouble(values[2]), Convert.ToDouble(values[3]));
                 }
             }
             myDataTable.DefaultView.Sort = "id_graph, id_signal ASC";
