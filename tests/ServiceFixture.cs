@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using System.ServiceModel;
 using SimWebLinkServerCore;
 using SimWebLinkWeb.ServiceReference1;
@@ -15,6 +16,9 @@ namespace SimWebLink.Tests
 
         public ServiceFixture()
         {
+            // Mono's host drops a kept-alive connection after 15 s idle, as long as a page waits for
+            // an unreachable SQL server: the test's client lets it go first.
+            ServicePointManager.MaxServicePointIdleTime = 10000;
             host = new ServiceHost(new SimWebLinkCore());
             host.Open();
         }
