@@ -13,8 +13,8 @@ install() {
 site() {
   root=$PWD/SimWebLinkWeb/src run=$PWD/SimWebLinkWeb/obj
   [ -f $root/App_Data/aspnetdb.sqlite ] || sqlite3 $root/App_Data/aspnetdb.sqlite < $root/App_Data/aspnetdb.sql
-  pkill -f "/socket=tcp:127.0.0.1:9000" || true
-  pkill -f "SimWebLinkWeb/obj/nginx.conf" || true
+  while pkill -f "/socket=tcp:127.0.0.1:9000"; do sleep 1; done
+  while pkill -f "SimWebLinkWeb/obj/nginx.conf"; do sleep 1; done
   sed "s#@ROOT@#$root#" SimWebLinkWeb/nginx.conf > $run/nginx.conf
   nohup fastcgi-mono-server4 /applications=/:$root /socket=tcp:127.0.0.1:9000 > $run/fastcgi.log 2>&1 &
   nginx -p $run -c $run/nginx.conf
@@ -23,7 +23,7 @@ site() {
 }
 sql() {
   stubs/kerberos.sh
-  pkill -f "SqlServer.exe 1433" || true
+  while pkill -f "SqlServer.exe 1433"; do sleep 1; done
   nohup mono stubs/SqlServer/bin/Debug/SqlServer.exe 1433 stubs/SqlServer/obj/SimWebLink.sqlite > stubs/SqlServer/obj/sqlserver.log 2>&1 &
   for i in $(seq 30); do (exec 3<>/dev/tcp/127.0.0.1/1433) 2>/dev/null && break; sleep 1; done
   echo "SQL Server stand-in is up at localhost:1433"
